@@ -155,7 +155,7 @@ namespace PhoneHost
                 group.Add(part);
             foreach (UIElement child in Children(element))
                 Walk(child, x, y, placed, group, text);
-            if (own)
+            if (own && group.Count > 0)
                 text.AppendLine(element.GetType().Name + " " + string.Format(label, string.Join(" ", group)).TrimEnd());
         }
 
