@@ -77,7 +77,7 @@ namespace PhoneHost
             }
         }
 
-        /// <summary>Taps bubble from the element up its parents; a double tap raises Tap, then DoubleTap.</summary>
+        /// <summary>A double tap raises Tap, then DoubleTap.</summary>
         private static void Touch(PhoneApplicationFrame frame, string command, string path)
         {
             string[] steps = path.Split('/');
@@ -103,9 +103,9 @@ namespace PhoneHost
                     Console.WriteLine("not a button: " + path);
                 return;
             }
-            foreach (bool isDouble in command == "tap" ? new[] { false } : new[] { false, true })
-                for (DependencyObject e = element; e != null; e = ((FrameworkElement)e).Parent)
-                    ((UIElement)e).RaiseTap(isDouble);
+            element.RaiseTap(false);
+            if (command == "doubletap")
+                element.RaiseTap(true);
         }
 
         private static UIElement Find(UIElement element, string name)

@@ -2,7 +2,6 @@
 // animation timing. Only the types and members that src/ and its XAML use.
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Windows.Input;
 using System.Windows.Media;
@@ -50,9 +49,11 @@ namespace System.Windows
         public event EventHandler<GestureEventArgs> Tap;
         public event EventHandler<GestureEventArgs> DoubleTap;
 
+        /// <summary>Raises Tap or DoubleTap on this element, then on each of its parents, as the phone bubbles them.</summary>
         internal void RaiseTap(bool isDouble)
         {
-            (isDouble ? DoubleTap : Tap)?.Invoke(this, new GestureEventArgs());
+            for (UIElement e = this; e != null; e = (e as FrameworkElement)?.Parent as UIElement)
+                (isDouble ? e.DoubleTap : e.Tap)?.Invoke(e, new GestureEventArgs());
         }
     }
 
