@@ -140,10 +140,13 @@ namespace Runner.Tests
             Assert.Contains("imgStar1 StarFull", end);
             Assert.Contains("imgStar2 StarEmpty", end);
             Assert.DoesNotContain("btnNext", end);
+            // The best can pass the final distance: a wall met while falling sets the runner back to its edge.
+            string max = end.Split(" / Max: ")[1].Split('"')[0];
+            Assert.True(int.Parse(max) >= ran);
 
             screens = phone.Run("click btnInfinity");
 
-            Assert.Contains("\"Distance: 0 / Max: " + ran, screens[1]);
+            Assert.Contains("\"Distance: 0 / Max: " + max + "\"", screens[1]);
         }
     }
 }
