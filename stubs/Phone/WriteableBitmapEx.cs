@@ -13,11 +13,9 @@ namespace System.Windows.Media.Imaging
             {
                 ImageResult image = ImageResult.FromStream(stream, ColorComponents.RedGreenBlueAlpha);
                 WriteableBitmap result = new WriteableBitmap(image.Width, image.Height);
+                byte[] d = image.Data;
                 for (int i = 0; i < result.Pixels.Length; i++)
-                {
-                    byte[] d = image.Data;
                     result.Pixels[i] = d[i * 4 + 3] << 24 | d[i * 4] << 16 | d[i * 4 + 1] << 8 | d[i * 4 + 2];
-                }
                 return result;
             }
         }
