@@ -47,7 +47,7 @@ namespace Runner.Logic
             new WriteableBitmap(0,0).FromContent("Image/Brick/brick20.png")};
         private static WriteableBitmap[] imgBrick1s = new WriteableBitmap[]{
                new WriteableBitmap(0,0).FromContent("Image/Brick/brick01.png"),
-               new WriteableBitmap(0,0).FromContent("Image/Brick/brick10.png"),
+               new WriteableBitmap(0,0).FromContent("Image/Brick/brick11.png"),
                new WriteableBitmap(0,0).FromContent("Image/Brick/brick21.png")};
 
         private WriteableBitmap imgBrick0, imgBrick1;

@@ -28,13 +28,14 @@ namespace Runner.Logic
             }
             else
             {
-                StreamReader sr = new StreamReader(new IsolatedStorageFileStream(FILE, FileMode.Open, f));
-                for (int i = 0; i < NormalLevel.Count; i++)
-                    NormalLevel.getLevel(i).Load(sr.ReadLine());
-                // The last line must parse as a double. A file with fewer than Count + 1 lines
-                // makes ReadLine return null, and the parse fails.
-                InfinityLevel.MaxDist = double.Parse(sr.ReadLine());
-                sr.Close();
+                using (StreamReader sr = new StreamReader(new IsolatedStorageFileStream(FILE, FileMode.Open, f)))
+                {
+                    for (int i = 0; i < NormalLevel.Count; i++)
+                        NormalLevel.getLevel(i).Load(sr.ReadLine());
+                    // The last line must parse as a double. A file with fewer than Count + 1 lines
+                    // makes ReadLine return null, and the parse fails.
+                    InfinityLevel.MaxDist = double.Parse(sr.ReadLine());
+                }
             }
         }
 

@@ -141,7 +141,7 @@ namespace Runner.Logic
 
                 currentJumpPower -= moveDist;
 
-                if (Y + moveDist < spriteHeight)
+                if (Y - moveDist < spriteHeight)
                 {
                     runnerState = RunnerState.Fall;
                     Y = spriteHeight;
