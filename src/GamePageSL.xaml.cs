@@ -239,7 +239,7 @@ namespace Runner
             gameLoop.Start();
         }
 
-        private void task_Tap(object sender, GestureEventArgs e)
+        private void menu_Tap(object sender, GestureEventArgs e)
         {
             NavigationService.GoBack();
         }
