@@ -55,7 +55,7 @@ namespace Runner.Logic
             {
                 if (Controller.level.GetMapBool(10, i))
                 {
-                    Y = i * 40;
+                    Y = i * ILevel.TileSize;
                     break;
                 }
             }
@@ -72,7 +72,7 @@ namespace Runner.Logic
             currentMs %= msTotal;
 
             imgRunner.Source = srcRunner[currentMs / msPerFrame];
-            GoFoward(gameAdvance);
+            GoForward(gameAdvance);
             GoUpDown(ms);
         }
 
@@ -81,7 +81,7 @@ namespace Runner.Logic
         /// moving. The screen keeps scrolling, so a blocked runner drifts left until the page ends
         /// the game at runnerTT.X &lt;= 0.
         /// </summary>
-        private void GoFoward(double gameAdvance)
+        private void GoForward(double gameAdvance)
         {
 
             int top = GetTop(0);
@@ -100,7 +100,7 @@ namespace Runner.Logic
             }
             if (hit)
             {
-                X = right * 40;
+                X = right * ILevel.TileSize;
                 return;
             }
 
@@ -151,7 +151,7 @@ namespace Runner.Logic
                     runnerState = RunnerState.Fall;
                     // Hitting a ceiling puts the head just below the blocking row: Y = (ytop + 1)
                     // * 40 + 64.
-                    Y = ((ytop + 1) * 40) + spriteHeight;
+                    Y = ((ytop + 1) * ILevel.TileSize) + spriteHeight;
                 }
                 else if (currentJumpPower <= 0)
                 {
@@ -169,9 +169,9 @@ namespace Runner.Logic
             {
                 // Example: a 16 ms frame at speed 1 gives 4 px. If the jump used 1 px of it, the
                 // fall covers the other 3 px.
-                double movedist = getJumpDist(ms) - moveDist;
+                double fallDist = getJumpDist(ms) - moveDist;
 
-                int bottom = GetBottom(movedist);
+                int bottom = GetBottom(fallDist);
                 int right = GetRight(0);
                 int left = GetLeft();
 
@@ -179,11 +179,11 @@ namespace Runner.Logic
                 {
                     runnerState = RunnerState.Run;
                     // Landing snaps the feet to the top of the tile row that was hit.
-                    Y = bottom * 40;
+                    Y = bottom * ILevel.TileSize;
                     return;
                 }
 
-                Y += movedist;
+                Y += fallDist;
             }
 
         }
@@ -243,23 +243,23 @@ namespace Runner.Logic
         {
             // The -1 makes an X exactly on a tile boundary map to the tile on its left, the one
             // the body is in.
-            return Controller.level.GetXSafe((int)(((X + mod) - 1) / 40));
+            return Controller.level.GetXSafe((int)(((X + mod) - 1) / ILevel.TileSize));
         }
 
         int GetLeft()
         {
             // Left edge of the 20 px wide body.
-            return Controller.level.GetXSafe((int)((X - spriteWidth) / 40));
+            return Controller.level.GetXSafe((int)((X - spriteWidth) / ILevel.TileSize));
         }
 
         int GetBottom(double mod)
         {
-            return Controller.level.GetYSafe((int)((Y + mod) / 40));
+            return Controller.level.GetYSafe((int)((Y + mod) / ILevel.TileSize));
         }
 
         int GetTop(double mod)
         {
-            return Controller.level.GetYSafe((int)((Y - spriteHeight + mod) / 40));
+            return Controller.level.GetYSafe((int)((Y - spriteHeight + mod) / ILevel.TileSize));
         }
 
         private enum RunnerState
