@@ -15,7 +15,7 @@ namespace Runner.Logic
         #region Fields
 
         /// <summary>
-        /// Star.setPos scales by a literal 40, so changing this value also needs a change there.
+        /// Edge of a square map tile, in pixels.
         /// </summary>
         public const int TileSize = 40;
         

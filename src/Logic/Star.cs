@@ -24,13 +24,13 @@ namespace Runner.Logic
         }
 
         /// <summary>
-        /// Converts tile coordinates to pixels, using the 40 that matches ILevel.TileSize. The hit
-        /// box is inset 5 pixels on each side, giving 30 × 30.
+        /// Converts tile coordinates to pixels. The hit box is inset 5 pixels on each side,
+        /// giving 30 × 30.
         /// </summary>
         public void setPos(int x, int y)
         {
-            this.x = x * 40;
-            this.y = y * 40;
+            this.x = x * ILevel.TileSize;
+            this.y = y * ILevel.TileSize;
             rect = new FloatRect(this.x + 5, this.y + 5, 30, 30);
         }
 
