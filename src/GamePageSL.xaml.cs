@@ -44,7 +44,7 @@ namespace Runner
 
             // Each ground image covers 1000 px, so the integer part of totalMove/1000 counts the
             // segments passed.
-            if (Controller.level.MustUpdateMap((int)(totalMove / 1000)))
+            if (Controller.level.MustUpdateMap((int)(totalMove / ILevel.MaxWidth)))
             {
                 //New image will now be in front
                 if (imgGroundZeroInFront)
@@ -61,13 +61,13 @@ namespace Runner
 
             if (imgGroundZeroInFront)
             {
-                imgGroundTT0.X = -(totalMove % 1000);
-                imgGroundTT1.X = (-(totalMove % 1000)) + 1000;
+                imgGroundTT0.X = -(totalMove % ILevel.MaxWidth);
+                imgGroundTT1.X = (-(totalMove % ILevel.MaxWidth)) + ILevel.MaxWidth;
             }
             else
             {
-                imgGroundTT0.X = (-(totalMove % 1000)) + 1000;
-                imgGroundTT1.X = -(totalMove % 1000);
+                imgGroundTT0.X = (-(totalMove % ILevel.MaxWidth)) + ILevel.MaxWidth;
+                imgGroundTT1.X = -(totalMove % ILevel.MaxWidth);
             }
 
             // Must run before sprite.Update so collision reads the right segment.
@@ -137,7 +137,7 @@ namespace Runner
             imgGround0.Source = Controller.level.getCurrentMap();
             imgGround1.Source = Controller.level.getNextMap();
             imgGroundTT0.X = 0;
-            imgGroundTT1.X = 1000;
+            imgGroundTT1.X = ILevel.MaxWidth;
             imgGroundZeroInFront = true;
 
             imgBgTT.X = 0;

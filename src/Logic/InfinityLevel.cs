@@ -39,12 +39,12 @@ namespace Runner.Logic
         {
             // Folds a world column into a segment column, then offsets it into the current or next
             // segment's columns.
-            x %= 25;
+            x %= smallMaxWidth;
 
             if (isInFirstImg)
-                x += currentMapIndex * 25;
+                x += currentMapIndex * smallMaxWidth;
             else
-                x += nextMapIndex * 25;
+                x += nextMapIndex * smallMaxWidth;
 
             return mapBool[x, y];
         }
