@@ -165,32 +165,31 @@ namespace Runner.Logic
         /// </summary>
         protected void CreateMap()
         {
-            WriteableBitmap bitmap1 = new WriteableBitmap(0, 0).FromContent(url);
+            WriteableBitmap mapPixels = new WriteableBitmap(0, 0).FromContent(url);
             // Integer division drops any columns past the last full group of 25. For example, a
             // 260-pixel-wide map gives 10 chunks, and columns 250 to 259 get no chunk.
-            mapImg = new WriteableBitmap[bitmap1.PixelWidth / smallMaxWidth];
-            int i;
-            for (i = 0; i < mapImg.Length; i ++)
+            mapImg = new WriteableBitmap[mapPixels.PixelWidth / smallMaxWidth];
+            for (int i = 0; i < mapImg.Length; i++)
             {
                 // The chunk height is the source height × 40, but only the first 12 rows are
                 // scanned.
-                mapImg[i] = new WriteableBitmap(ILevel.MaxWidth, bitmap1.PixelHeight * ILevel.TileSize);
+                mapImg[i] = new WriteableBitmap(ILevel.MaxWidth, mapPixels.PixelHeight * ILevel.TileSize);
                 mapImg[i].Clear(Colors.Transparent);
             }
             int k = 0;
-            mapBool = new bool[bitmap1.PixelWidth, ILevel.SizeY];
-            for (int x = 0; x < bitmap1.PixelWidth; x++)
+            mapBool = new bool[mapPixels.PixelWidth, ILevel.SizeY];
+            for (int x = 0; x < mapPixels.PixelWidth; x++)
                 for (int y = 0; y < ILevel.SizeY; y++)
                 {
                     // A star pixel is not solid and skips the brick drawing. The cast requires a
                     // NormalLevel, and more than five star pixels overflow stars[].
-                    if (bitmap1.GetPixel(x, y) == StarColor)
+                    if (mapPixels.GetPixel(x, y) == StarColor)
                     {
                         (this as NormalLevel).stars[k].setPos(x, y);
                         k++;
                         continue;
                     }
-                    mapBool[x, y] = bitmap1.GetPixel(x, y) == Colors.Black;
+                    mapBool[x, y] = mapPixels.GetPixel(x, y) == Colors.Black;
                     if (mapBool[x, y])
                     {
                         int mi = (x * ILevel.TileSize) % ILevel.MaxWidth;
@@ -220,8 +219,8 @@ namespace Runner.Logic
                                         wbTxt,
                                         new Rect(0, 0, wbTxt.PixelWidth, wbTxt.PixelHeight));
             }
-            for (int ij = 0; ij < mapImg.Length; ij++)
-                mapImg[ij].Invalidate();
+            for (int i = 0; i < mapImg.Length; i++)
+                mapImg[i].Invalidate();
         }
 
         #endregion Methods
